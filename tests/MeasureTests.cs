@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -7,11 +10,28 @@ namespace ScreenMeasurer.Tests
 {
     public class MeasureTests
     {
+        [DllImport("user32.dll")]
+        private static extern int FindWindow(string className, string windowText);
+
+        [DllImport("user32.dll")]
+        private static extern int ShowWindow(int hwnd, int command);
+
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
         private static T Field<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, Private).GetValue(o);
+        }
+
+        private static void Raise(object o, string method, params object[] args)
+        {
+            o.GetType().GetMethod(method, Private).Invoke(o, args);
+        }
+
+        private static void ClickAt(dummy overlay, int x, int y)
+        {
+            Cursor.Position = new Point(x, y);
+            Raise(overlay, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
         [Fact]
@@ -27,6 +47,92 @@ namespace ScreenMeasurer.Tests
                 form.Show();
                 Application.DoEvents();
                 Assert.False(form.Visible);
+            }
+        }
+
+        [Fact]
+        public void TwoClicksMeasureAndShowTheBalloon()
+        {
+            using (var form = new main())
+            {
+                var notifier = Field<NotifyIcon>(form, "notifier");
+                var overlays = Field<List<dummy>>(form, "m_dummies");
+                Raise(notifier, "OnDoubleClick", EventArgs.Empty);
+                var opened = overlays.ToArray();
+                var overlay = opened[0];
+
+                ClickAt(overlay, 100, 100);
+                Assert.Equal(1, dummy.ClickCounter);
+                ClickAt(overlay, 130, 140);
+
+                Assert.Empty(overlays);
+                Assert.All(opened, o => Assert.True(o.IsDisposed));
+                Assert.Equal(0, dummy.ClickCounter);
+                // the overlays gave the taskbar back: it was shown before this call
+                Assert.Equal(1, ShowWindow(FindWindow("Shell_TrayWnd", ""), 1));
+                Assert.Equal("Distance:\t\t50 px\n\r(x1=100,y1=100)\t0.5 inch\n\r(x2=130,y2=140)\t12.7 mm",
+                    notifier.BalloonTipText);
+            }
+        }
+
+        [Fact]
+        public void LiveReadoutFollowsTheCursor()
+        {
+            using (var form = new main())
+            {
+                var overlays = Field<List<dummy>>(form, "m_dummies");
+                Raise(Field<NotifyIcon>(form, "notifier"), "OnDoubleClick", EventArgs.Empty);
+                var overlay = overlays[0];
+                try
+                {
+                    ClickAt(overlay, 100, 100);
+
+                    // label above and left of the cursor, ending at it
+                    Cursor.Position = new Point(400, 300);
+                    var label = Paint(overlay);
+                    Assert.Equal(400, label.Right);
+                    Assert.Equal(300, label.Bottom);
+                    Assert.Equal(Color.Red.ToArgb(), Pixel(overlay, 250, 200).ToArgb());
+
+                    // near the top-left edge it starts at the cursor instead
+                    Cursor.Position = new Point(20, 10);
+                    label = Paint(overlay);
+                    Assert.Equal(new Point(20, 10), label.Location);
+                }
+                finally
+                {
+                    dummy.ClickCounter = 0;
+                    foreach (var f in overlays) f.Dispose();
+                }
+            }
+        }
+
+        private static Bitmap Draw(dummy overlay)
+        {
+            var bitmap = new Bitmap(overlay.Width, overlay.Height);
+            overlay.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+            return bitmap;
+        }
+
+        private static Color Pixel(dummy overlay, int x, int y)
+        {
+            using (var bitmap = Draw(overlay)) return bitmap.GetPixel(x, y);
+        }
+
+        // the bounds of the yellow label
+        private static Rectangle Paint(dummy overlay)
+        {
+            using (var bitmap = Draw(overlay))
+            {
+                int left = bitmap.Width, top = bitmap.Height, right = 0, bottom = 0;
+                for (int y = 0; y < bitmap.Height; y++)
+                    for (int x = 0; x < bitmap.Width; x++)
+                        if (bitmap.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
+                        {
+                            left = Math.Min(left, x); top = Math.Min(top, y);
+                            right = Math.Max(right, x + 1); bottom = Math.Max(bottom, y + 1);
+                        }
+                return Rectangle.FromLTRB(left, top, right, bottom);
             }
         }
     }
