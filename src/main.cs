@@ -29,12 +29,8 @@ namespace ScreenMeasurer
         // on double-click
         private void notifier_DoubleClick(object sender, EventArgs e)
         {
-            // Only the primary screen gets an overlay, so a measurement can only start and end on
-            // that display.
             foreach (Screen s in Screen.AllScreens)
             {
-                if (!s.Primary) continue;
-
                 var f = new dummy(s);
                 f.MouseClick += f_MouseClick;
                 m_dummies.Add(f);

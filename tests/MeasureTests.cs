@@ -51,7 +51,7 @@ namespace ScreenMeasurer.Tests
         }
 
         [Fact]
-        public void TwoClicksMeasureAndShowTheBalloon()
+        public void TwoClicksMeasureOnEveryScreenAndShowTheBalloon()
         {
             using (var form = new main())
             {
@@ -59,6 +59,7 @@ namespace ScreenMeasurer.Tests
                 var overlays = Field<List<dummy>>(form, "m_dummies");
                 Raise(notifier, "OnDoubleClick", EventArgs.Empty);
                 var opened = overlays.ToArray();
+                Assert.Equal(Screen.AllScreens.Length, opened.Length);
                 var overlay = opened[0];
 
                 ClickAt(overlay, 100, 100);
