@@ -69,7 +69,7 @@ namespace ScreenMeasurer.Tests
                 Assert.Empty(overlays);
                 Assert.All(opened, o => Assert.True(o.IsDisposed));
                 Assert.Equal(0, dummy.ClickCounter);
-                // the overlays gave the taskbar back: it was shown before this call
+                // the primary screen's overlay gave the taskbar back: it was shown before this call
                 Assert.Equal(1, ShowWindow(FindWindow("Shell_TrayWnd", ""), 1));
                 Assert.Equal("Distance:\t\t50 px\n\r(x1=100,y1=100)\t0.5 inch\n\r(x2=130,y2=140)\t12.7 mm",
                     notifier.BalloonTipText);
@@ -90,15 +90,18 @@ namespace ScreenMeasurer.Tests
 
                     // label above and left of the cursor, ending at it
                     Cursor.Position = new Point(400, 300);
-                    var label = Paint(overlay);
-                    Assert.Equal(400, label.Right);
-                    Assert.Equal(300, label.Bottom);
-                    Assert.Equal(Color.Red.ToArgb(), Pixel(overlay, 250, 200).ToArgb());
+                    using (var bitmap = Draw(overlay))
+                    {
+                        var label = Label(bitmap);
+                        Assert.Equal(400, label.Right);
+                        Assert.Equal(300, label.Bottom);
+                        Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(250, 200).ToArgb());
+                    }
 
                     // near the top-left edge it starts at the cursor instead
                     Cursor.Position = new Point(20, 10);
-                    label = Paint(overlay);
-                    Assert.Equal(new Point(20, 10), label.Location);
+                    using (var bitmap = Draw(overlay))
+                        Assert.Equal(new Point(20, 10), Label(bitmap).Location);
                 }
                 finally
                 {
@@ -115,26 +118,18 @@ namespace ScreenMeasurer.Tests
             return bitmap;
         }
 
-        private static Color Pixel(dummy overlay, int x, int y)
-        {
-            using (var bitmap = Draw(overlay)) return bitmap.GetPixel(x, y);
-        }
-
         // the bounds of the yellow label
-        private static Rectangle Paint(dummy overlay)
+        private static Rectangle Label(Bitmap bitmap)
         {
-            using (var bitmap = Draw(overlay))
-            {
-                int left = bitmap.Width, top = bitmap.Height, right = 0, bottom = 0;
-                for (int y = 0; y < bitmap.Height; y++)
-                    for (int x = 0; x < bitmap.Width; x++)
-                        if (bitmap.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
-                        {
-                            left = Math.Min(left, x); top = Math.Min(top, y);
-                            right = Math.Max(right, x + 1); bottom = Math.Max(bottom, y + 1);
-                        }
-                return Rectangle.FromLTRB(left, top, right, bottom);
-            }
+            int left = bitmap.Width, top = bitmap.Height, right = 0, bottom = 0;
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                    if (bitmap.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
+                    {
+                        left = Math.Min(left, x); top = Math.Min(top, y);
+                        right = Math.Max(right, x + 1); bottom = Math.Max(bottom, y + 1);
+                    }
+            return Rectangle.FromLTRB(left, top, right, bottom);
         }
     }
 }
