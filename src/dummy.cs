@@ -103,7 +103,7 @@ namespace ScreenMeasurer
                     + "x1=" + Startpoint.X.ToString()
                     + ",y1=" + Startpoint.Y.ToString() + ")\t" + diff_mm.ToString() + " inch\n\r("
                     + "x2=" + Cursor.Position.X.ToString()
-                    + ",y2=" + Cursor.Position.Y.ToString() + ")\t" + Math.Round(diff_mm * 25.4, 1).ToString()
+                    + ",y2=" + Cursor.Position.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y) * 25.4, 1).ToString()
                     + " mm";
                 var size = e.Graphics.MeasureString(message, this.Font);
                 var msg_x = Cursor.Position.X - (int)size.Width;

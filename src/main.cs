@@ -86,7 +86,7 @@ namespace ScreenMeasurer
                     + "x1=" + dummy.Startpoint.X.ToString()
                     + ",y1=" + dummy.Startpoint.Y.ToString() + ")\t" + diff_mm.ToString() + " inch\n\r("
                     + "x2=" + dummy.Endpoint.X.ToString()
-                    + ",y2=" + dummy.Endpoint.Y.ToString() + ")\t" + Math.Round(diff_mm * 25.4, 1).ToString()
+                    + ",y2=" + dummy.Endpoint.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y) * 25.4, 1).ToString()
                     + " mm";
                 notifier.ShowBalloonTip(3000);
             }

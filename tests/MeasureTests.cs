@@ -71,7 +71,7 @@ namespace ScreenMeasurer.Tests
                 Assert.Equal(0, dummy.ClickCounter);
                 // the primary screen's overlay gave the taskbar back: it was shown before this call
                 Assert.Equal(1, ShowWindow(FindWindow("Shell_TrayWnd", ""), 1));
-                Assert.Equal("Distance:\t\t50 px\n\r(x1=100,y1=100)\t0.5 inch\n\r(x2=130,y2=140)\t12.7 mm",
+                Assert.Equal("Distance:\t\t50 px\n\r(x1=100,y1=100)\t0.5 inch\n\r(x2=130,y2=140)\t13.2 mm",
                     notifier.BalloonTipText);
             }
         }
@@ -102,6 +102,13 @@ namespace ScreenMeasurer.Tests
                     Cursor.Position = new Point(20, 10);
                     using (var bitmap = Draw(overlay))
                         Assert.Equal(new Point(20, 10), Label(bitmap).Location);
+
+                    // mm come from the exact inches: 36 px is 0.375 inch, so 9.5 mm and not 10.2
+                    Cursor.Position = new Point(136, 100);
+                    using (var bitmap = Draw(overlay))
+                    using (var g = Graphics.FromImage(bitmap))
+                        Assert.Equal((int)g.MeasureString("Distance:\t\t36 px\n\r(x1=100,y1=100)\t0.4 inch\n\r(x2=136,y2=100)\t9.5 mm",
+                            overlay.Font).Width, Label(bitmap).Width);
                 }
                 finally
                 {
