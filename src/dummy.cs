@@ -144,6 +144,10 @@ namespace ScreenMeasurer
                 var taskbar = FindWindow("Shell_TrayWnd", "");
                 ShowWindow(taskbar, SW_SHOW);
             }
+            if (disposing)
+            {
+                m_bitmap.Dispose();
+            }
             base.Dispose(disposing);
         }
 
