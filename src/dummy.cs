@@ -92,18 +92,18 @@ namespace ScreenMeasurer
                 double diffy = Startpoint.Y - Cursor.Position.Y;
                 var diff = Math.Round(Math.Sqrt(diffx * diffx + diffy * diffy), 1);
 
-                // calc diff in mm
+                // calc diff in inch
                 var g = this.CreateGraphics();
-                var mm_x = diffx / g.DpiX;
-                var mm_y = diffy / g.DpiY;
+                var inch_x = diffx / g.DpiX;
+                var inch_y = diffy / g.DpiY;
                 g.Dispose();
-                var diff_mm = Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y), 1);
+                var diff_inch = Math.Round(Math.Sqrt(inch_x * inch_x + inch_y * inch_y), 1);
 
                 var message = "Distance:\t\t" + diff.ToString() + " px\n\r("
                     + "x1=" + Startpoint.X.ToString()
-                    + ",y1=" + Startpoint.Y.ToString() + ")\t" + diff_mm.ToString() + " inch\n\r("
+                    + ",y1=" + Startpoint.Y.ToString() + ")\t" + diff_inch.ToString() + " inch\n\r("
                     + "x2=" + Cursor.Position.X.ToString()
-                    + ",y2=" + Cursor.Position.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y) * 25.4, 1).ToString()
+                    + ",y2=" + Cursor.Position.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(inch_x * inch_x + inch_y * inch_y) * 25.4, 1).ToString()
                     + " mm";
                 var size = e.Graphics.MeasureString(message, this.Font);
                 var msg_x = Cursor.Position.X - (int)size.Width;

@@ -72,21 +72,21 @@ namespace ScreenMeasurer
                 // gives 50 px.
                 var diff = Math.Round(Math.Sqrt(diffx * diffx + diffy * diffy), 1);
 
-                // calc diff in mm
+                // calc diff in inch
                 var g = this.CreateGraphics();
-                // Dividing by DPI yields inches, not millimetres; at 96 DPI a 96 px offset is 1.0
+                // Dividing by DPI yields inches; at 96 DPI a 96 px offset is 1.0
                 // inch and 25.4 mm.
-                var mm_x = diffx / g.DpiX;
-                var mm_y = diffy / g.DpiY;
+                var inch_x = diffx / g.DpiX;
+                var inch_y = diffy / g.DpiY;
                 g.Dispose();
-                var diff_mm = Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y), 1);
+                var diff_inch = Math.Round(Math.Sqrt(inch_x * inch_x + inch_y * inch_y), 1);
 
                 // show notification
                 notifier.BalloonTipText = "Distance:\t\t" + diff.ToString() + " px\n\r("
                     + "x1=" + dummy.Startpoint.X.ToString()
-                    + ",y1=" + dummy.Startpoint.Y.ToString() + ")\t" + diff_mm.ToString() + " inch\n\r("
+                    + ",y1=" + dummy.Startpoint.Y.ToString() + ")\t" + diff_inch.ToString() + " inch\n\r("
                     + "x2=" + dummy.Endpoint.X.ToString()
-                    + ",y2=" + dummy.Endpoint.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(mm_x * mm_x + mm_y * mm_y) * 25.4, 1).ToString()
+                    + ",y2=" + dummy.Endpoint.Y.ToString() + ")\t" + Math.Round(Math.Sqrt(inch_x * inch_x + inch_y * inch_y) * 25.4, 1).ToString()
                     + " mm";
                 notifier.ShowBalloonTip(3000);
             }
