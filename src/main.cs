@@ -39,7 +39,6 @@ namespace ScreenMeasurer
 
         private void f_MouseClick(object sender, MouseEventArgs e)
         {
-            var thisscreen = (dummy)sender;
             // ClickCounter is shared by all overlays: 0 means waiting for the start point, 1 for
             // the end point.
             if (dummy.ClickCounter == 0)
