@@ -49,7 +49,6 @@ namespace ScreenMeasurer
             this.DoubleBuffered = true;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.ShowInTaskbar = false;
-            this.FormBorderStyle = FormBorderStyle.None;
             this.Visible = true;
             this.ResumeLayout(false);
 
